@@ -183,7 +183,7 @@ namespace AmazonProductLookup
 
 		private void button1_Click(object sender, System.EventArgs e)
 		{
-			Dispose();
+			Close();
 		}
 
 		private void lnkMail_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)

@@ -7,6 +7,7 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
+using AmazonProductLookup;
 
 namespace amazoh
 {
@@ -35,7 +36,7 @@ namespace amazoh
             InitializeComponent();
 
             /* ログ開始 */
-            log.logInit(Application.StartupPath + @"\" + cLogFile);
+            AppLog.logInit(Application.StartupPath + @"\" + cLogFile);
             // The title shows " [DebugMode]" only while Common.DebugMode is set, so a debug run
             // can be told apart at a glance.
             this.Text = "海人蔵(amazoh)" + (Common.DebugMode ? " [DebugMode]" : "");
@@ -55,6 +56,7 @@ namespace amazoh
                 "", "", "", "");
 
             /* 巡回開始 */
+            timAtack.Interval = Common.Interval;
             timAtack.Enabled = true;
 
             /* 商品リストファイルがあったら取り込む */
@@ -177,8 +179,8 @@ namespace amazoh
             {
                 Process.Start(wa.DetailPageURL);
             }
-            log.PutLog("Webブラウザで表示:" + wa.DetailPageURL,
-                log.eLogKbn.NM,log.eLogLevel.Lv5);
+            AppLog.PutLog("Webブラウザで表示:" + wa.DetailPageURL,
+                AppLog.LogKind.None,AppLog.eLogLevel.Level5);
         }
 
         /* リストの右クリックメニューの[商品を編集]押下 */
@@ -529,8 +531,8 @@ namespace amazoh
                             " 商品名:" + WebAccess.Name +
                             " 在庫:" + WebAccess.Availability +
                             " 価格=:" + WebAccess.Price;
-                        log.PutLog(mymsg,
-                            log.eLogKbn.ST, log.eLogLevel.Lv5);
+                        AppLog.PutLog(mymsg,
+                            AppLog.LogKind.Start, AppLog.eLogLevel.Level5);
 
                         /* 入手可能な場合は続行する */
                         if (WebAccess.Availability == cAvailability ||
@@ -547,8 +549,8 @@ namespace amazoh
                                         WebAccess.ASIN + ":" +
                                         WebAccess.Name + ":" +
                                         WebAccess.Price;
-                                    log.PutLog(mymsg,
-                                        log.eLogKbn.NM, log.eLogLevel.Lv5);
+                                    AppLog.PutLog(mymsg,
+                                        AppLog.LogKind.None, AppLog.eLogLevel.Level5);
                                     // Each continue skips the 1.2 second pause at the end of the
                                     // loop, so the next item is requested at once.
                                     continue;
@@ -574,10 +576,10 @@ namespace amazoh
                             // row keeps its state, so the item is tried again on the next tick.
                             if (strMsg.Length <= 0)
                             {
-                                log.PutLog("カート追加失敗 " +
+                                AppLog.PutLog("カート追加失敗 " +
                                     "ASIN:" + WebAccess.ASIN + ":" + 
                                     WebAccess.Name,
-                                    log.eLogKbn.ER, log.eLogLevel.Lv5);
+                                    AppLog.LogKind.Error, AppLog.eLogLevel.Level5);
                                 continue;
                             }
 
@@ -591,8 +593,8 @@ namespace amazoh
                                     WebAccess.ASIN + ":" +
                                     WebAccess.Name + ":" +
                                     WebAccess.Price;
-                                log.PutLog(mymsg,
-                                    log.eLogKbn.ER, log.eLogLevel.Lv5);
+                                AppLog.PutLog(mymsg,
+                                    AppLog.LogKind.Error, AppLog.eLogLevel.Level5);
                                 continue;
                             }
 
@@ -605,8 +607,8 @@ namespace amazoh
                                         WebAccess.ASIN + ":" +
                                         WebAccess.Name + ":" +
                                         WebAccess.Price;
-                                    log.PutLog(mymsg,
-                                        log.eLogKbn.NM, log.eLogLevel.Lv5);
+                                    AppLog.PutLog(mymsg,
+                                        AppLog.LogKind.None, AppLog.eLogLevel.Level5);
                                     continue;
                                 }
                             }
@@ -626,8 +628,8 @@ namespace amazoh
                                     /* Web通知 */
                                     mymsg = "巡回 ASIN:" + WebAccess.ASIN +
                                         ":" + WebAccess.Name + "をカートに追加";
-                                    log.PutLog(mymsg, log.eLogKbn.NM,
-                                        log.eLogLevel.Lv5);
+                                    AppLog.PutLog(mymsg, AppLog.LogKind.None,
+                                        AppLog.eLogLevel.Level5);
 
                                     // The cart URL is opened with the default browser.
                                     Process.Start(cart);
@@ -636,8 +638,8 @@ namespace amazoh
                                         /* メールで通知する */
                                         mymsg = "巡回 ASIN:" + WebAccess.ASIN +
                                             " メール通知";
-                                        log.PutLog(mymsg, log.eLogKbn.NM,
-                                            log.eLogLevel.Lv5);
+                                        AppLog.PutLog(mymsg, AppLog.LogKind.None,
+                                            AppLog.eLogLevel.Level5);
 
                                         string tbody =
     "このメールはamazohから自動送信されています。\n\n" +
@@ -669,8 +671,8 @@ namespace amazoh
 
                                 case c1Click:
                                     /* 購入処理を行う */
-                                    log.PutLog("カートに追加:" + cart,
-                                        log.eLogKbn.NM, log.eLogLevel.Lv5);
+                                    AppLog.PutLog("カートに追加:" + cart,
+                                        AppLog.LogKind.None, AppLog.eLogLevel.Level5);
                                     // The row is marked pending before the purchase window opens,
                                     // so the same item is not bought twice.
                                     ModItemList(WebAccess.ASIN, WebAccess.Name,
@@ -764,11 +766,11 @@ namespace amazoh
                     " SMTP:" + Common.SMTP +
                     " SendAddr:" + Common.SendAddr;
                 }
-                log.PutLog(txt + " AmazonID:" + Common.AmaId +
+                AppLog.PutLog(txt + " AmazonID:" + Common.AmaId +
                     " AmazonPW:" + new string('*', Common.AmaPw.Length) +
                     " Interval:" + this.timAtack.Interval / 1000 +
                     " TaskTray:タスクトレイに" + (Common.TaskTray ? "入れる" : "入れない"),
-                    log.eLogKbn.NM, log.eLogLevel.Lv5);
+                    AppLog.LogKind.None, AppLog.eLogLevel.Level5);
             }
             frm.Dispose();
 
