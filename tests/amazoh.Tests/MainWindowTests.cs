@@ -110,6 +110,8 @@ namespace amazoh.Tests
         [Fact]
         public void AddDialogSearchesWithinTheCategoryAndRegistersThePick()
         {
+            // A search that finds nothing stops at a message box: fail first instead.
+            Assert.NotEqual("", new webaccess().ItemSearchKeyWord("限定", "VideoGames"));
             frmItemEdit frm = new frmItemEdit();
             frm.ASIN = "";
             frm.Show();

@@ -7,4 +7,4 @@ if ! command -v mono >/dev/null || ! command -v Xvfb >/dev/null; then
   DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb fonts-ipafont-gothic
 fi
 . stubs/env.sh
-dotnet test tests/amazoh.Tests
+dotnet test tests/amazoh.Tests --blame-hang-timeout 5m --blame-hang-dump-type none
