@@ -38,7 +38,11 @@ namespace amazoh.Tests
             Assert.Equal(Common.Interval, Stand.Field<Timer>(frm, "timAtack").Interval);
 
             File.Delete(Stand.File("ItemList.xml"));
+            Directory.CreateDirectory(Stand.File("Temp"));
+            File.WriteAllText(Stand.File(@"Temp\20260101000000000.xml"), "");
             frm.Close();
+
+            Assert.Empty(Directory.GetFiles(Stand.File("Temp")));
 
             XElement[] items = XDocument.Load(Stand.File("ItemList.xml")).Root.Elements("Item").ToArray();
             Assert.Equal(new[] { "B000TEST01", "B000TEST03" }, items.Select(i => (string)i.Element("ASIN")));
@@ -46,6 +50,48 @@ namespace amazoh.Tests
             Assert.Equal("保留中", (string)items[1].Element("Pending"));
             Assert.Equal(OneClick, (string)items[1].Element("Action"));
             Assert.Equal("True", (string)items[1].Element("UseExpress"));
+        }
+
+        [Fact]
+        public void DeleteKeyRemovesTheItemOnlyAfterYes()
+        {
+            Stand.WriteItemList(Stand.Item("B000TEST01", "入門書", "3000", "保留中", Cart, "False"));
+            frmMain frm = new frmMain();
+            frm.Show();
+            ListView list = Stand.Field<ListView>(frm, "lstItems");
+            list.Items[1].Selected = true;
+
+            Stand.OnNextForms(Stand.Answer(DialogResult.No));
+            Stand.Call(frm, "lstItems_KeyDown", null, new KeyEventArgs(Keys.Delete));
+            Assert.Equal(2, list.Items.Count);
+
+            Stand.OnNextForms(Stand.Answer(DialogResult.Yes));
+            Stand.Call(frm, "lstItems_KeyDown", null, new KeyEventArgs(Keys.Delete));
+            Assert.Equal(new[] { "新規商品を追加" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
+            frm.Dispose();
+        }
+
+        [Fact]
+        public void SettingsDialogOkSavesAndAppliesTheSettings()
+        {
+            frmMain frm = new frmMain();
+            frm.Show();
+            Stand.OnNextForms(Stand.Step("frmSetting", dialog =>
+            {
+                Stand.Field<TextBox>(dialog, "txtAmaId").Text = "user@example.jp";
+                Stand.Field<TextBox>(dialog, "txtAmaPw").Text = "pass1234";
+                Stand.Field<NumericUpDown>(dialog, "numInterval").Value = 15;
+                Stand.Field<Button>(dialog, "btnOK").PerformClick();
+            }));
+            Stand.Call(frm, "mnuSetting_Click", null, EventArgs.Empty);
+
+            Assert.Equal(15000, Stand.Field<Timer>(frm, "timAtack").Interval);
+            string ini = File.ReadAllText(Stand.File("amazoh.ini"));
+            Assert.Contains("AmaId=user@example.jp", ini);
+            Assert.Contains("Interval=15000", ini);
+            Assert.DoesNotContain("pass1234", ini);
+            Assert.Contains("AmazonID:user@example.jp AmazonPW:******** Interval:15", File.ReadAllText(Stand.File("amazoh.Log"), System.Text.Encoding.GetEncoding(932)));
+            frm.Dispose();
         }
 
         [Fact]

@@ -1,8 +1,10 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Windows.Forms;
 using AmazonProductLookup;
 using Xunit;
 
@@ -95,6 +97,41 @@ namespace amazoh.Tests
         }
 
         [Fact]
+        public void CancelAfterAChangeAsksWhetherToKeepIt()
+        {
+            foreach (DialogResult answer in new[] { DialogResult.No, DialogResult.Yes })
+            {
+                frmSetting dialog = new frmSetting();
+                dialog.Show();
+                Stand.Field<TextBox>(dialog, "txtAmaId").Text = "changed@example.jp";
+                Stand.OnNextForms(Stand.Answer(answer));
+                Stand.Field<Button>(dialog, "btnCancel").PerformClick();
+                Assert.Equal(answer == DialogResult.Yes ? "changed@example.jp" : "", Common.AmaId);
+                dialog.Dispose();
+            }
+        }
+
+        [Fact]
+        public void SigninTestOpensItsWindowBesideTheDialog()
+        {
+            frmSetting dialog = new frmSetting();
+            dialog.Show();
+            Stand.Field<TextBox>(dialog, "txtAmaId").Text = "user@example.jp";
+            string title = null;
+            Point at = Point.Empty;
+            Stand.OnNextForms(Stand.Step("frmLoginTest", window =>
+            {
+                title = window.Text;
+                at = window.Location;
+                window.Close();
+            }));
+            Stand.Field<Button>(dialog, "btnTrySignin").PerformClick();
+            Assert.Equal("サインイン確認", title);
+            Assert.Equal(new Point(dialog.Left + 100, dialog.Top + 180), at);
+            dialog.Dispose();
+        }
+
+        [Fact]
         public void NotificationMailReachesTheServerWithTheSettingsAddresses()
         {
             string to = Guid.NewGuid().ToString("N") + "@localhost";
@@ -103,22 +140,55 @@ namespace amazoh.Tests
             Common.SMTP = "127.0.0.1";
             Mail.sendmail("巡回中の商品を確保しました。");
 
-            string maillog = Environment.GetEnvironmentVariable("AMAZOH_MAILLOG") ?? "/tmp/amazoh-mail.log";
-            string mails = "";
-            for (int i = 0; i < 50 && !mails.Contains("To: " + to); i++)
-            {
-                Thread.Sleep(100);
-                using (StreamReader reader = new StreamReader(new FileStream(maillog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-                {
-                    mails = reader.ReadToEnd();
-                }
-            }
-            string mail = mails.Substring(mails.LastIndexOf("MESSAGE FOLLOWS"));
-            Assert.Contains("To: " + to, mail);
+            string mail = MailTo(to, 50);
             Assert.Contains("From: amazoh@localhost", mail);
             // The server prints each line as Python bytes: b'...'; the body is one Base64 line.
             string body = mail.Split('\n').SkipWhile(l => l.Trim() != "b''").ElementAt(1).Trim();
             Assert.Equal("巡回中の商品を確保しました。", Encoding.UTF8.GetString(Convert.FromBase64String(body.Substring(2, body.Length - 3))));
+        }
+
+        [Fact]
+        public void TestMailButtonSendsOnlyAfterYes()
+        {
+            string to = Guid.NewGuid().ToString("N") + "@localhost";
+            frmSetting dialog = new frmSetting();
+            dialog.Show();
+            Stand.Field<CheckBox>(dialog, "chkUseMail").Checked = true;
+            Stand.Field<TextBox>(dialog, "txtMailAddr").Text = "amazoh@localhost";
+            Stand.Field<TextBox>(dialog, "txtSMTP").Text = "127.0.0.1";
+            Stand.Field<TextBox>(dialog, "txtSendAddr").Text = to;
+
+            Stand.OnNextForms(Stand.Answer(DialogResult.No));
+            Stand.Call(dialog, "btnMailChk_Click", null, EventArgs.Empty);
+            Assert.Equal("", MailTo(to, 10));
+
+            Stand.OnNextForms(Stand.Answer(DialogResult.Yes), Stand.Answer(DialogResult.OK));
+            Stand.Call(dialog, "btnMailChk_Click", null, EventArgs.Empty);
+            Assert.Contains("Subject: [amazoh] Mail Test", MailTo(to, 50));
+            dialog.Dispose();
+        }
+
+        /// <summary>
+        /// The mail that the SMTP server (stubs/env.sh) printed for this recipient, or "" when
+        /// none came within the given tenths of a second.
+        /// </summary>
+        private static string MailTo(string to, int tenths)
+        {
+            string maillog = Environment.GetEnvironmentVariable("AMAZOH_MAILLOG") ?? "/tmp/amazoh-mail.log";
+            for (int i = 0; i < tenths; i++)
+            {
+                Thread.Sleep(100);
+                using (StreamReader reader = new StreamReader(new FileStream(maillog, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    string mails = reader.ReadToEnd();
+                    int at = mails.IndexOf("To: " + to);
+                    if (at >= 0)
+                    {
+                        return mails.Substring(mails.LastIndexOf("MESSAGE FOLLOWS", at));
+                    }
+                }
+            }
+            return "";
         }
     }
 }

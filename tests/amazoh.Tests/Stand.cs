@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using AmazonProductLookup;
@@ -33,14 +35,58 @@ namespace amazoh.Tests
 
         public static void Clean()
         {
+            // Each item lookup starts a picture download of its own into Temp: let them end,
+            // since a download whose folder is gone retries for ever.
+            System.Threading.Thread.Sleep(500);
             foreach (string name in new[] { "amazoh.ini", "amazoh.Log", "amazoh.bak", "ItemList.xml" })
             {
                 System.IO.File.Delete(File(name));
             }
-            if (Directory.Exists(File("Temp")))
+            for (int i = 0; Directory.Exists(File("Temp")); i++)
             {
-                Directory.Delete(File("Temp"), true);
+                try
+                {
+                    Directory.Delete(File("Temp"), true);
+                }
+                catch (IOException) when (i < 20)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
             }
+        }
+
+        /// <summary>
+        /// Acts on each of the next modal windows (a message box or dialog, each with a loop of
+        /// its own) in turn, as a user would, once it shows: by its type name.
+        /// </summary>
+        public static void OnNextForms(params KeyValuePair<string, Action<Form>>[] steps)
+        {
+            Queue<KeyValuePair<string, Action<Form>>> queue = new Queue<KeyValuePair<string, Action<Form>>>(steps);
+            Timer timer = new Timer();
+            timer.Interval = 200;
+            timer.Tick += (sender, e) =>
+            {
+                Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.GetType().Name == queue.Peek().Key);
+                if (form != null)
+                {
+                    queue.Dequeue().Value(form);
+                    if (queue.Count == 0)
+                    {
+                        timer.Dispose();
+                    }
+                }
+            };
+            timer.Start();
+        }
+
+        public static KeyValuePair<string, Action<Form>> Step(string typeName, Action<Form> act)
+        {
+            return new KeyValuePair<string, Action<Form>>(typeName, act);
+        }
+
+        public static KeyValuePair<string, Action<Form>> Answer(DialogResult answer)
+        {
+            return Step("MessageBoxForm", box => box.DialogResult = answer);
         }
 
         public static object Call(object target, string method, params object[] args)
