@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Net;
 using System.Threading;
+using System.Runtime.CompilerServices;
 
 namespace AmazonProductLookup
 {
@@ -47,6 +48,8 @@ namespace AmazonProductLookup
 			return LogFile;
 		}
 
+		// Synchronized: the image threads and the window write to the one file, one at a time.
+		[MethodImpl( MethodImplOptions.Synchronized )]
 		public static void PutLog( string LogString, LogKind LogKbn, eLogLevel LogLevel )
 		{
 			// Lower level numbers pass more often: a message is written only when its level is at
@@ -101,6 +104,7 @@ namespace AmazonProductLookup
 
 			//文字列を(配列の大きさ)分読み込み
 			int num = 0;
+			int count = 0;
 			// The buffer is a ring of rownum slots: once rownum lines are read, each new line
 			// overwrites the oldest, so only the last rownum lines are kept. rownum must be at
 			// least 1, or the first store throws.
@@ -108,6 +112,7 @@ namespace AmazonProductLookup
 			{
 				logString[num] = sr.ReadLine();
 				num++;
+				count++;
 				if( num >= rownum )
 				{
 					num = 0;
@@ -117,13 +122,11 @@ namespace AmazonProductLookup
 			//閉じる
 			sr.Close();
 
-			// After the loop num is the next slot to write, not the line count. With rownum 5 and
-			// 7 lines, num ends at 2, so rownum2 is 2 and only two lines are returned even though
-			// five are held; with exactly 5 lines num wraps to 0 and the result is the single slot
-			// 0.
-			int rownum2 = ( rownum < num ? rownum : num );
+			// After the loop num is the next slot to write and count the number of lines read, so
+			// rownum2 lines are held. With rownum 5 and 7 lines, num ends at 2 and rownum2 is 5.
+			int rownum2 = ( rownum < count ? rownum : count );
 			// Steps back rownum2 slots from the write position, wrapping below zero, to find the
-			// first line to join. For example, num 2 and rownum2 2 give start slot 0.
+			// first line to join. For example, num 2 and rownum2 5 give start slot 2.
 			num = num - rownum2;
 			if( num < 0 )
 			{
@@ -131,7 +134,7 @@ namespace AmazonProductLookup
 			}
 
 			// 表示する
-			string str = logString[num];
+			string str = ( rownum2 > 0 ) ? logString[num] : "";
 			// Starts at 1 because slot num was already copied into str above; each step moves
 			// forward one slot and wraps at rownum.
 			for( int i = 1; i < rownum2; i++ )
@@ -341,35 +344,36 @@ namespace AmazonProductLookup
 				return false;
 			}
 
-			XmlTextReader reader = new XmlTextReader( filename );
-			reader.XmlResolver = null;
-			// For each field only the first matching element counts; later ones are skipped once
-			// the field has a value.
-			while( reader.Read() )
+			using( XmlTextReader reader = new XmlTextReader( filename ) )
 			{
-				if( reader.NodeType == XmlNodeType.Element )
+				reader.XmlResolver = null;
+				// For each field only the first matching element counts; later ones are skipped once
+				// the field has a value.
+				while( reader.Read() )
 				{
-					if( reader.LocalName.Equals( "ASIN" ) && ASIN.Length == 0 )
+					if( reader.NodeType == XmlNodeType.Element )
 					{
-						ASIN = reader.ReadString();
-					}
-					if( reader.LocalName.Equals( "Title" ) && Name.Length == 0 )
-					{
-						Name = reader.ReadString();
-					}
-					if( reader.LocalName.Equals( "Availability" ) && Availability.Length == 0 )
-					{
-						Availability = reader.ReadString();
-					}
-					if( reader.LocalName.Equals( "ListPrice" ) && Price.Length == 0 )
-					{
-						Price = GetXmlValue( reader, "/ListPrice" );
+						if( reader.LocalName.Equals( "ASIN" ) && ASIN.Length == 0 )
+						{
+							ASIN = reader.ReadString();
+						}
+						if( reader.LocalName.Equals( "Title" ) && Name.Length == 0 )
+						{
+							Name = reader.ReadString();
+						}
+						if( reader.LocalName.Equals( "Availability" ) && Availability.Length == 0 )
+						{
+							Availability = reader.ReadString();
+						}
+						if( reader.LocalName.Equals( "ListPrice" ) && Price.Length == 0 )
+						{
+							Price = GetXmlValue( reader, "/ListPrice" );
+						}
 					}
 				}
 			}
-			reader.Close();
 
-			return false;
+			return true;
 		}
 
 		public string GetCartUrl( string filename )
@@ -380,23 +384,24 @@ namespace AmazonProductLookup
 				return url;
 			}
 
-			XmlTextReader reader = new XmlTextReader( filename );
-			reader.XmlResolver = null;
-			while( reader.Read() )
+			using( XmlTextReader reader = new XmlTextReader( filename ) )
 			{
-				if( reader.NodeType == XmlNodeType.Element )
+				reader.XmlResolver = null;
+				while( reader.Read() )
 				{
-					if( reader.LocalName.Equals( "PurchaseURL" ) )
+					if( reader.NodeType == XmlNodeType.Element )
 					{
-						url = GetXmlValue( reader, "/PurchaseURL" );
-					}
-					if( reader.LocalName.Equals( "Amount" ) )
-					{
-						Price = GetXmlValue( reader, "/Amount" );
+						if( reader.LocalName.Equals( "PurchaseURL" ) )
+						{
+							url = GetXmlValue( reader, "/PurchaseURL" );
+						}
+						if( reader.LocalName.Equals( "Amount" ) )
+						{
+							Price = GetXmlValue( reader, "/Amount" );
+						}
 					}
 				}
 			}
-			reader.Close();
 			
 			return url;
 		}
@@ -450,7 +455,8 @@ namespace AmazonProductLookup
 				SaveHtml( FileName + ".CreateCart.xml", xmlStr );
 			}
 
-			return FileName;
+			// An empty reply (the service could not be reached) gives "", as the caller expects.
+			return ( xmlStr.Length > 0 ) ? FileName : "";
 		}
 
 		private string UrlGet( string url )
@@ -506,7 +512,7 @@ namespace AmazonProductLookup
 				sr.Close();
 				strm.Close();
 			}
-			catch( System.InvalidCastException ex )
+			catch( Exception ex )
 			{
 				html = "";
 				AppLog.PutLog( "GetHtml:" + ex.ToString(), AppLog.LogKind.None, AppLog.eLogLevel.Level5 );
@@ -801,23 +807,24 @@ namespace AmazonProductLookup
 			if( !File.Exists( filename ) && param.LargeImage != null )
 			{
 				bool retry = true;
-				// Retries without any limit or delay: if the URL never loads, this thread keeps
-				// running and writes a log entry on every failed try.
-				while( retry )
+				// Tries up to 10 times, one second apart, as UrlGet does, writing a log entry on
+				// every failed try.
+				for( int i = 0; retry && i < 10; i++ )
 				{
 					try
 					{
-						System.Net.WebClient wc = new System.Net.WebClient();
-
-						Stream stream = wc.OpenRead( param.LargeImage );
-						System.Drawing.Image imageFile = new System.Drawing.Bitmap( stream );
-						stream.Close();
-						imageFile.Save( filename );
+						using( System.Net.WebClient wc = new System.Net.WebClient() )
+						using( Stream stream = wc.OpenRead( param.LargeImage ) )
+						using( System.Drawing.Image imageFile = new System.Drawing.Bitmap( stream ) )
+						{
+							imageFile.Save( filename );
+						}
 						retry = false;
 					}
 					catch( Exception e )
 					{
 						AppLog.PutLog( "Image Download Error:" + param.ASIN + ".jpg : " + e.Message, AppLog.LogKind.Error, AppLog.eLogLevel.Level5 );
+						Thread.Sleep( 1000 );
 					}
 				}
 			}

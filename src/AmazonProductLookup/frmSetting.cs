@@ -246,6 +246,7 @@ namespace AmazonProductLookup
 			resources.ApplyResources(this.chkTray, "chkTray");
 			this.chkTray.Name = "chkTray";
 			this.chkTray.UseVisualStyleBackColor = true;
+			this.chkTray.CheckedChanged += new System.EventHandler(this.chkTray_CheckedChanged);
 			// 
 			// numInterval
 			// 
@@ -383,6 +384,13 @@ namespace AmazonProductLookup
 		private void chkUseMail_CheckedChanged(object sender, System.EventArgs e)
 		{
 			checkUseMail(this.chkUseMail.Checked);
+			bChange = true;
+		}
+
+		//タスクトレイのチェックが変更されたら、変更フラグを立てる
+		private void chkTray_CheckedChanged(object sender, System.EventArgs e)
+		{
+			bChange = true;
 		}
 
 		//チェックの状態に合わせて、項目の有効無効を切替

@@ -416,6 +416,7 @@ namespace amazoh
             // 
             // cmbCategory
             // 
+            this.cmbCategory.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cmbCategory.FormattingEnabled = true;
             this.cmbCategory.Items.AddRange(new object[] {
                 "全ての分野",
@@ -515,8 +516,8 @@ namespace amazoh
                 pctImage.Image = null;
                 showItemImage();
                 // Price text must be plain digits for int.Parse, and an empty price becomes 0.
-                // numKakaku accepts 0 to 1,000,000.
-                numKakaku.Value = web.Price.Length > 0 ? int.Parse(web.Price) : 0;
+                // numKakaku accepts 0 to 1,000,000, so a higher price is shown as its maximum.
+                numKakaku.Value = Math.Min(web.Price.Length > 0 ? int.Parse(web.Price) : 0, numKakaku.Maximum);
                 setItemSearchList(ASIN + "\t" + web.Name);
                 // This is preset to the loaded title so that setting SelectedIndex to 0 below does
                 // not run ItemSelect and fetch the item a second time.
@@ -674,7 +675,7 @@ namespace amazoh
             // value is kept.
             if (ItemSrcRes[index].Price != null)
             {
-                numKakaku.Value = ItemSrcRes[index].Price.Length > 0 ? int.Parse(ItemSrcRes[index].Price) : 0;
+                numKakaku.Value = Math.Min(ItemSrcRes[index].Price.Length > 0 ? int.Parse(ItemSrcRes[index].Price) : 0, numKakaku.Maximum);
             }
             // Item fields unlock only after a result has been chosen.
             SetControlEnabled(true);

@@ -162,6 +162,7 @@ namespace amazoh.Tests
             frm.ASIN = "";
             frm.Show();
             Stand.Field<ComboBox>(frm, "cmbCategory").SelectedIndex = 9;   // ゲーム
+            Stand.Type(Stand.Field<ComboBox>(frm, "cmbCategory"), 'x');   // names no category
             Stand.Call(frm, "ItemSearch", "限定");
             Assert.Equal(new object[] { "ゲーム ソフト 新作 限定版" }, Stand.Field<ComboBox>(frm, "cmbName").Items.Cast<object>());
             Assert.Equal("7800", Stand.Field<Label>(frm, "lblKakaku").Text);

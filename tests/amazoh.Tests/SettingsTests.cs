@@ -94,6 +94,35 @@ namespace amazoh.Tests
             string now = File.ReadAllText(log, Encoding.GetEncoding(932));
             Assert.DoesNotContain("開始", now);
             Assert.Contains(" ER 異常", now);
+
+            // Writers on two threads at once (the window and a picture download) both get in.
+            Common.LogSize = 1048576;
+            Exception failed = null;
+            Thread other = new Thread(() =>
+            {
+                try
+                {
+                    for (int i = 0; i < 300; i++)
+                    {
+                        AppLog.PutLog("画像", AppLog.LogKind.Error, AppLog.eLogLevel.Level5);
+                    }
+                }
+                catch (IOException e)
+                {
+                    failed = e;
+                }
+            });
+            other.Start();
+            for (int i = 0; i < 300; i++)
+            {
+                AppLog.PutLog("巡回", AppLog.LogKind.None, AppLog.eLogLevel.Level5);
+            }
+            other.Join();
+            Assert.Null(failed);
+            Assert.Equal(601, File.ReadAllLines(log, Encoding.GetEncoding(932)).Length);
+
+            File.WriteAllLines(log, new[] { "1", "2", "3", "4", "5", "6", "7" });
+            Assert.Equal("3\r\n4\r\n5\r\n6\r\n7", AppLog.GetLastLog(5));
         }
 
         [Fact]

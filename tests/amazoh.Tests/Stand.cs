@@ -36,7 +36,7 @@ namespace amazoh.Tests
         public static void Clean()
         {
             // Each item lookup starts a picture download of its own into Temp: let them end,
-            // since a download whose folder is gone retries for ever.
+            // since a download whose folder is gone retries for ten seconds.
             System.Threading.Thread.Sleep(500);
             foreach (string name in new[] { "amazoh.ini", "amazoh.Log", "amazoh.bak", "ItemList.xml" })
             {
@@ -92,6 +92,15 @@ namespace amazoh.Tests
         public static object Call(object target, string method, params object[] args)
         {
             return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+        }
+
+        /// <summary>
+        /// A key typed into the control, as the keyboard sends it (WM_CHAR).
+        /// </summary>
+        public static void Type(Control control, char key)
+        {
+            Message message = Message.Create(control.Handle, 0x0102, (IntPtr)key, IntPtr.Zero);
+            typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { message });
         }
 
         public static T Field<T>(object target, string field)

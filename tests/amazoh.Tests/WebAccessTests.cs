@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Net;
+using System.IO;
+using System.Reflection;
+using System.Threading;
 using AmazonProductLookup;
 using Xunit;
 
@@ -52,6 +54,22 @@ namespace amazoh.Tests
             Assert.Contains("cart-id=", url);
             Assert.Contains("ASIN=B000TEST01&Quantity=2", url);
             Assert.Equal("4960", wa.Price);
+
+            // With the service out of reach the cart gives "" after its retries, as polling expects.
+            Common.Proxy = "127.0.0.1:9";
+            Assert.Equal("", wa.CreateCart(wa.ASIN, "1"));
+        }
+
+        [Fact]
+        public void PictureDownloadThatKeepsFailingEnds()
+        {
+            webaccess wa = new webaccess();
+            wa.ASIN = "B000TEST01";
+            wa.LargeImage = "http://ecs.amazonaws.jp/nothere.jpg";
+            Thread thread = new Thread(obj => typeof(webaccess).GetMethod("ThreadGetImage", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new[] { obj }));
+            thread.IsBackground = true;
+            thread.Start(wa);
+            Assert.True(thread.Join(TimeSpan.FromSeconds(20)));
         }
 
         [Fact]
@@ -62,8 +80,8 @@ namespace amazoh.Tests
             param["Operation"] = "ItemLookup";
             param["ItemId"] = "B000TEST01";
             string url = new SignedRequestHelper("YOUR_AWS_ACCESS_KEY_ID", "ANOTHER_SECRET_KEY", "ecs.amazonaws.jp").Sign(param);
-            WebException e = Assert.Throws<WebException>(() => new webaccess().GetHtml(url));
-            Assert.Equal(HttpStatusCode.Forbidden, ((HttpWebResponse)e.Response).StatusCode);
+            Assert.Equal("", new webaccess().GetHtml(url));
+            Assert.Contains("(403) Forbidden", File.ReadAllText(Stand.File("amazoh.Log"), System.Text.Encoding.GetEncoding(932)));
         }
     }
 }
