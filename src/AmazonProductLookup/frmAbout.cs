@@ -110,7 +110,7 @@ namespace AmazonProductLookup
 			this.btnClose.TabIndex = 99;
 			this.btnClose.Text = "閉じる";
 			this.btnClose.UseVisualStyleBackColor = true;
-			this.btnClose.Click += new System.EventHandler(this.button1_Click);
+			this.btnClose.Click += new System.EventHandler(this.btnClose_Click);
 			// 
 			// lnkMail
 			// 
@@ -181,7 +181,7 @@ namespace AmazonProductLookup
 			this.lblVersion.Text = "Version " + System.Windows.Forms.Application.ProductVersion;
 		}
 
-		private void button1_Click(object sender, System.EventArgs e)
+		private void btnClose_Click(object sender, System.EventArgs e)
 		{
 			Close();
 		}
