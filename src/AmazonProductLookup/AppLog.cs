@@ -185,7 +185,7 @@ namespace AmazonProductLookup
 		public string Price;
 		public string TotalNew;
 		public string Availability;
-		public string SamllImage;
+		public string SmallImage;
 		public string MediumImage;
 		public string LargeImage;
 		public string DetailPageURL;
@@ -648,7 +648,7 @@ namespace AmazonProductLookup
 						{
 							if( smallImage.Item( j ).LocalName.Equals( "URL" ) )
 							{
-								SamllImage = smallImage.Item( j ).InnerText;
+								SmallImage = smallImage.Item( j ).InnerText;
 								break;
 							}
 						}

@@ -629,7 +629,7 @@ namespace amazoh
                 ItemSrcRes.Initialize();
             }
             // ItemSearchResult is a struct, so the array elements are written in place. A new
-            // element has Flag false, which marks details not yet fetched.
+            // element has Fetched false, which marks details not yet fetched.
             ItemSrcRes = new ItemSearchResult[lines.Length];
             cmbName.Items.Clear();
             for (int i = 0; i < lines.Length; i++)
@@ -643,30 +643,30 @@ namespace amazoh
                     webaccess web = new webaccess();
                     web.GetData(ItemSrcRes[i].ASIN);
                     ItemSrcRes[i].Price = web.Price;
-                    ItemSrcRes[i].Stok = web.Availability;
+                    ItemSrcRes[i].Stock = web.Availability;
                     ItemSrcRes[i].Image = web.LargeImage;
-                    ItemSrcRes[i].Flag = true;
+                    ItemSrcRes[i].Fetched = true;
                 }
             }
         }
 
         /// <summary>
-        /// Details are fetched once per entry and then cached in the array through Flag.
+        /// Details are fetched once per entry and then cached in the array through Fetched.
         /// </summary>
         private void ItemSelect(int index)
         {
             lblASIN.Text = ItemSrcRes[index].ASIN;
-            if (!ItemSrcRes[index].Flag)
+            if (!ItemSrcRes[index].Fetched)
             {
                 webaccess web = new webaccess();
                 web.GetData(ItemSrcRes[index].ASIN);
                 ItemSrcRes[index].Price = web.Price;
-                ItemSrcRes[index].Stok = web.Availability;
+                ItemSrcRes[index].Stock = web.Availability;
                 ItemSrcRes[index].Image = web.LargeImage;
-                ItemSrcRes[index].Flag = true;
+                ItemSrcRes[index].Fetched = true;
             }
             lblKakaku.Text = ItemSrcRes[index].Price;
-            lblZaiko.Text = ItemSrcRes[index].Stok;
+            lblZaiko.Text = ItemSrcRes[index].Stock;
             // The image is cleared so that showItemImage loads the picture of the newly selected
             // ASIN.
             pctImage.Image = null;
@@ -797,7 +797,7 @@ namespace amazoh
         }
 
         /// <summary>
-        /// This holds one search hit. Flag is true once price, stock and image have been fetched
+        /// This holds one search hit. Fetched is true once price, stock and image have been fetched
         /// for the ASIN.
         /// </summary>
         private struct ItemSearchResult
@@ -805,18 +805,18 @@ namespace amazoh
             private string strASIN;
             private string strTitle;
             private string strPrice;
-            private string strStok;
+            private string strStock;
             private string strImage;
-            private bool bolFlag;
+            private bool bolFetched;
 
             private ItemSearchResult(string asin, string title)
             {
                 strASIN = asin;
                 strTitle = title;
                 strPrice = "";
-                strStok = "";
+                strStock = "";
                 strImage = "";
-                bolFlag = false;
+                bolFetched = false;
             }
 
             public string ASIN
@@ -837,10 +837,10 @@ namespace amazoh
                 set { strPrice = value; }
             }
 
-            public string Stok
+            public string Stock
             {
-                get { return strStok; }
-                set { strStok = value; }
+                get { return strStock; }
+                set { strStock = value; }
             }
 
             public string Image
@@ -849,10 +849,10 @@ namespace amazoh
                 set { strImage = value; }
             }
 
-            public bool Flag
+            public bool Fetched
             {
-                get { return bolFlag; }
-                set { bolFlag = value; }
+                get { return bolFetched; }
+                set { bolFetched = value; }
             }
         }
     }
