@@ -55,7 +55,7 @@ namespace AmazonProductLookup
 			// Lower level numbers pass more often: a message is written only when its level is at
 			// or below Common.LogLevel, so Level9 messages appear only at the most verbose
 			// setting.
-			if( (uint)LogLevel > (uint)Common.LogLevel )
+			if( LogLevel > Common.LogLevel )
 			{
 				return;
 			}
@@ -236,7 +236,7 @@ namespace AmazonProductLookup
 				// Parses FileName, not the local filename. FileName is set only while it is still
 				// empty, so every later request from the same instance overwrites the first file.
 				asins = ReadXmlASIN( FileName );
-			};
+			}
 			return asins;
 		}
 
@@ -439,7 +439,7 @@ namespace AmazonProductLookup
 			paramList["Version"] = "2009-03-31";
 			paramList["Operation"] = "CartCreate";
 			paramList["Item.1.ASIN"] = asin;
-			paramList["Item.1.Quantity"] = ItemCount.ToString();
+			paramList["Item.1.Quantity"] = ItemCount;
 			paramList["AssociateTag"] = Common.GetAffiliateId();
 
 			// 署名付きURLの取得

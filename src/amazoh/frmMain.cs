@@ -929,10 +929,8 @@ namespace amazoh
             frm.ASIN = "";
             if (frm.ShowDialog(this) == DialogResult.OK)
             {
-                int kakaku = frm.iKakaku;
-                int kosu = frm.iKosu;
                 AddItemList(frm.ASIN, frm.ItemName,
-                    ((frm.bKakaku) ? kakaku.ToString() : "指定無し"), kosu.ToString(),
+                    ((frm.bKakaku) ? frm.iKakaku.ToString() : "指定無し"), frm.iKosu.ToString(),
                     frm.bPending,
                     frm.Action, "", (frm.UsePoint) ? cUseTrue : cUseFalse, (frm.UseExpress) ? cUseTrue : cUseFalse);
             }
@@ -970,10 +968,8 @@ namespace amazoh
             frm.UseExpress = (this.lstItems.SelectedItems[0].SubItems[8].Text == cUseTrue) ? true : false;
             if (frm.ShowDialog(this) == DialogResult.OK)
             {
-                int kakaku = frm.iKakaku;
-                int kosu = frm.iKosu;
                 ModItemList(frm.ASIN, frm.ItemName,
-                    (frm.bKakaku) ? kakaku.ToString() : "指定無し", kosu.ToString(),
+                    (frm.bKakaku) ? frm.iKakaku.ToString() : "指定無し", frm.iKosu.ToString(),
                     frm.bPending,
                     frm.Action, "", (frm.UsePoint) ? cUseTrue : cUseFalse, (frm.UseExpress) ? cUseTrue : cUseFalse);
             }
