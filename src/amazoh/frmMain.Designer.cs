@@ -277,7 +277,7 @@ namespace amazoh
             this.iconTray.ContextMenuStrip = this.mnuTray;
             this.iconTray.Text = "amazoh";
             this.iconTray.Visible = true;
-            this.iconTray.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.notifyIcon_MouseDoubleClick);
+            this.iconTray.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.iconTray_MouseDoubleClick);
             // 
             // mnuTray
             // 

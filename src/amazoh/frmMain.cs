@@ -241,7 +241,7 @@ namespace amazoh
         }
 
         /* トレイアイコンのダブルクリック押下 */
-        private void notifyIcon_MouseDoubleClick(object sender,
+        private void iconTray_MouseDoubleClick(object sender,
             MouseEventArgs e)
         {
             this.Visible = true;
